@@ -105,10 +105,9 @@ public class CarMove : ModBehaviour
                     }
                 }
             }
-            else
+            else if (!Braking)
             {
-                // This runs after the forward check, so a clear rear resets a braking target of 1
-                // back to 10.
+                // A clear rear resets the target to 10, unless braking for a car ahead.
                 TempSpeed = 10;
             }
 

@@ -121,6 +121,8 @@ public class PreCalculate : ModBehaviour
             {
                 GameObject.Destroy(junk.gameObject);
             }
+            // The destroyed pieces no longer count toward MaxRooms below.
+            SpawnedRooms = new RoomBehavior[0];
 
             // Resets the starting piece so spawning begins again from it.
             StartingRoom.GetComponentInChildren<RoomBehavior>().enabled = true;
