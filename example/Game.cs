@@ -4,10 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Globalization = System.Globalization;
 
-/// <summary>
-/// Does the game's part for the mod: builds the one scene its scripts expect, runs the frames and
-/// passes the player's input on, a command line at a time.
-/// </summary>
+// Does the game's part for the mod: builds the one scene its scripts expect, runs the frames and
+// passes the player's input on, a command line at a time.
 public class Game
 {
     public PreCalculate Pre;
@@ -135,14 +133,10 @@ public class Game
         return move;
     }
 
-    /// <summary>
-    /// The track in placement order.
-    /// </summary>
+    // The track in placement order.
     public ObjectID[] Pieces => UnityEngine.Object.FindObjectsOfType<ObjectID>().Reverse().ToArray();
 
-    /// <summary>
-    /// Runs one command line and returns what it shows; each command but frames and show takes a frame.
-    /// </summary>
+    // Runs one command line and returns what it shows; each command but frames and show takes a frame.
     public string Do(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);

@@ -1,8 +1,6 @@
 using System;
 
-/// <summary>
-/// Starts the game's scene and takes the player's input from standard input, a command a line.
-/// </summary>
+// Starts the game's scene and takes the player's input from standard input, a command a line.
 public static class Program
 {
     public static void Main()

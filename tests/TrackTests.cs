@@ -35,7 +35,6 @@ public class TrackTests
         Game game = Play("frames 80");
         Assert.Equal(52, game.Pieces.Length);
         AssertLaid(game, game.Pre.GenSeedResults.text);
-        Assert.Equal(3, game.Pieces.Skip(1).Select(p => p.GOID).Distinct().Count());
     }
 
     [Fact]

@@ -35,18 +35,13 @@ public class TrafficTests
     }
 
     [Fact]
-    public void OncomingCarWalksItsRouteBackwards()
+    public void OncomingCarWalksItsRouteBackwardsAndSnapsOntoAWaypointStillShortAfter200Frames()
     {
-        Game game = new Game();
-        Assert.Equal(new[] { -1, 1, 0, -1, 2, 1, 0 }, Changes(Watch(game, 800, () => game.OncomingCar.WaypointsIndex)).Take(7));
-    }
-
-    [Fact]
-    public void ACarStillShortOfItsWaypointAfter200FramesSnapsOntoIt()
-    {
-        // The oncoming car's leg back from its start line is 30 units long: 300 frames at 10 a second.
         Game game = new Game();
         List<int> route = Watch(game, 900, () => game.OncomingCar.WaypointsIndex);
+        Assert.Equal(new[] { -1, 1, 0, -1, 2, 1, 0 }, Changes(route).Take(7));
+
+        // The leg back from its start line is 30 units: 300 frames at 10 a second.
         int from = route.IndexOf(2);
         Assert.InRange(route.IndexOf(1, from) - from, 200, 202);
     }

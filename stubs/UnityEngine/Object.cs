@@ -129,8 +129,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component
