@@ -189,7 +189,7 @@ public class Game
         return $"seed result: {Pre.GenSeedResults.text}\nmax rooms {Pre.MaxRooms}, pieces {Pieces.Length}:\n"
             + string.Concat(Pieces.Select(p => $"  {p.GOID} at {p.transform.position} heading {p.transform.eulerAngles.y:F0}\n"))
             + $"menu {(Menu.activeSelf ? "on" : "off")}, cursor {(Cursor.visible ? "visible" : "hidden")}\n"
-            + $"spawner camera: size {spawner.orthographicSize:F1}, rect {spawner.rect.width:F2}, at {SpawnerCamera.transform.position}, heading {SpawnerCamera.transform.eulerAngles.y:F1}\n"
+            + $"spawner camera: size {spawner.orthographicSize:F1}, rect {spawner.rect.width:F2}x{spawner.rect.height:F2}, at {SpawnerCamera.transform.position}, heading {SpawnerCamera.transform.eulerAngles.y:F1}\n"
             + $"main camera: at {MainCamera.transform.position}, heading {MainCamera.transform.eulerAngles.y:F1}, culling mask {MainCamera.GetComponent<Camera>().cullingMask}\n"
             + $"follow camera: at {Follower.transform.position}; follow player: at {Marker.transform.position}, heading {Marker.transform.eulerAngles.y:F1}\n"
             + $"wheels: {Wheel.transform.localEulerAngles}, flipped {FlippedWheel.transform.localEulerAngles}\n"
