@@ -74,6 +74,8 @@ public class Game
         }
         CarA = Car("RoamingCarA", "Car1", -300, 5, 0, false);
         CarB = Car("RoamingCarB", "Car2", -300, 2, 0, false);
+        // Car B is already on its route, just ahead of car A.
+        CarB.AtStartingPos = true;
         OncomingCar = Car("OncomingCar", "Car3", -296, 33, 180, true);
         BrakeZone = Make("BrakeZone", null, -300, 0, 12).AddComponent<CarTrigger>();
         Body(BrakeZone.gameObject, 4, 1).isTrigger = true;

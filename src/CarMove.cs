@@ -55,9 +55,7 @@ public class CarMove : ModBehaviour
                 Waypoints = new Transform[AWP.OncomingStartingPoints.Length + AWP.AllOncoming.Length];
 
                 TempOncomingWaypointsPos = new Transform[AWP.AllOncoming.Length];
-                // Oncoming traffic wraps by the found oncoming count only, not by the full
-                // combined length.
-                WaypointsIndex = (int)Mathf.Repeat(WaypointsIndex, AWP.AllOncoming.Length);
+                WaypointsIndex = (int)Mathf.Repeat(WaypointsIndex, AWP.OncomingStartingPoints.Length + AWP.AllOncoming.Length);
 
                 for (int i = 0; i < AWP.AllOncoming.Length; i++)
                 {
@@ -94,12 +92,13 @@ public class CarMove : ModBehaviour
 
             RaycastHit hit2;
 
-            // A car close behind raises the target to 20 so this car pulls away.
+            // A car close behind raises the target to 20 so this car pulls away, unless braking for
+            // a car ahead.
             if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.8f, transform.position.z), -transform.forward, out hit2, 3))
             {
                 if (hit2.collider.name == "Car1" || hit2.collider.name == "Car2" || hit2.collider.name == "Car3")
                 {
-                    if (hit2.collider.transform.parent != this.transform)
+                    if (hit2.collider.transform.parent != this.transform && !Braking)
                     {
                         TempSpeed = 20;                    
                     }
@@ -180,7 +179,7 @@ public class CarMove : ModBehaviour
                     {
                         if (Vector3.Distance(Waypoints[WaypointsIndex].position, transform.position) < 10)
                         {
-                            transform.position = Waypoints[WaypointsIndex].position;
+                            NewPos = Waypoints[WaypointsIndex].position;
                             AtStartingPos = true;
                         }
                         else
@@ -190,11 +189,9 @@ public class CarMove : ModBehaviour
                     }
                     else
                     {
-                        // Oncoming cars test against the found oncoming list directly, not the
-                        // combined route.
-                        if (Vector3.Distance(AWP.AllOncoming[WaypointsIndex].transform.position, transform.position) < 10)
+                        if (Vector3.Distance(Waypoints[WaypointsIndex].position, transform.position) < 10)
                         {
-                            transform.position = AWP.AllOncoming[WaypointsIndex].transform.position;
+                            NewPos = Waypoints[WaypointsIndex].position;
                             AtStartingPos = true;
                         }
                         else

@@ -99,6 +99,11 @@ public class PreCalculate : ModBehaviour
             CreateFromSeed();
         }
 
+        if (TheRoomParent == null)
+        {
+            TheRoomParent = GameObject.Find("RoomParent");
+        }
+
         SpawnedRooms = TheRoomParent.GetComponentsInChildren<RoomBehavior>();
 
         SpawnedRoomIds = FindObjectsOfType(typeof(ObjectID)) as ObjectID[];
@@ -107,11 +112,6 @@ public class PreCalculate : ModBehaviour
 
         GeneratedSeedArray = Seed.Split(' ');
 
-        if (TheRoomParent == null)
-        {
-            TheRoomParent = GameObject.Find("RoomParent");
-        }
-        
         // Shift+R resets only after a full seed has been generated.
         if (Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.R) && GeneratedSeed)
         {

@@ -35,6 +35,12 @@ public class TrackTests
         Game game = Play("frames 80");
         Assert.Equal(52, game.Pieces.Length);
         AssertLaid(game, game.Pre.GenSeedResults.text);
+
+        // A room parent not assigned in the scene is found by its name.
+        game = new Game();
+        game.Pre.TheRoomParent = null;
+        game.Do("frames 80");
+        Assert.Equal(52, game.Pieces.Length);
     }
 
     [Fact]

@@ -27,11 +27,16 @@ public class TrafficTests
         Game.Body(Game.Make("Car1", game.OncomingCar.gameObject, 0, 0, 2), 1, 1);
         var seen = Watch(game, 100, () => (game.CarA.CarSpeed, game.CarA.Braking, game.CarB.CarSpeed, game.CarB.Braking, game.OncomingCar.Braking));
 
-        Assert.Contains(seen, s => s.Item4 && s.Item3 <= 2);
-        Assert.Contains(seen, s => s.Item1 >= 19);
-        // Car A passes the brake zone, the oncoming car has its own body ahead.
-        Assert.DoesNotContain(seen, s => s.Item2 || s.Item5);
+        Assert.Contains(seen, s => s.Item2 && s.Item1 <= 2);
+        Assert.Contains(seen, s => s.Item3 >= 19);
+        // Car B passes the brake zone, the oncoming car has its own body ahead.
+        Assert.DoesNotContain(seen, s => s.Item4 || s.Item5);
         Assert.Equal(10, seen.Last().Item1);
+
+        // A car behind does not speed up a car that brakes for the car ahead.
+        game = new Game();
+        Game.Car("RoamingCarC", "Car3", -300, -2.5f, 0, false).AtStartingPos = true;
+        Assert.Contains(Watch(game, 30, () => (game.CarA.CarSpeed, game.CarA.Braking)), s => s.Item2 && s.Item1 <= 2);
     }
 
     [Fact]
@@ -39,11 +44,11 @@ public class TrafficTests
     {
         Game game = new Game();
         List<int> route = Watch(game, 900, () => game.OncomingCar.WaypointsIndex);
-        Assert.Equal(new[] { -1, 1, 0, -1, 2, 1, 0 }, Changes(route).Take(7));
+        Assert.Equal(new[] { -1, 2, 1, 0, -1, 3, 2 }, Changes(route).Take(7));
 
-        // The leg back from its start line is 30 units: 300 frames at 10 a second.
-        int from = route.IndexOf(2);
-        Assert.InRange(route.IndexOf(1, from) - from, 200, 202);
+        // The leg back from its start line is 45 units: 450 frames at 10 a second.
+        int from = route.IndexOf(3);
+        Assert.InRange(route.IndexOf(2, from) - from, 200, 202);
     }
 
     [Fact]
@@ -52,12 +57,13 @@ public class TrafficTests
         Game game = new Game();
         CarMove stray = Game.Car("Stray", "Car1", -330, 0, 0, false);
         CarMove near = Game.Car("Near", "Car2", -308, 15, 0, false);
-        game.Do("frames 20");
+        game.Do("frames 2");
+        Assert.True(near.AtStartingPos && near.transform.position == new Vector3(-300, 0, 15));
+        game.Do("frames 18");
 
         Assert.False(stray.AtStartingPos);
         Assert.True(stray.transform.position == new Vector3(-330, 0, 0));
-        Assert.True(near.AtStartingPos);
-        Assert.Equal(1, near.WaypointsIndex);
+        Assert.Equal(2, near.WaypointsIndex);
     }
 
     [Fact]
