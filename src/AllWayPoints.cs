@@ -23,10 +23,10 @@ public class AllWayPoints : ModBehaviour
         AllCarWaypoints = FindObjectsOfType(typeof(WayPointID)) as WayPointID[];
         // The found order is reversed before use; car routes index into this array, so changing
         // the order changes every route.
-        System.Array.Reverse((System.Array) AllCarWaypoints);
+        System.Array.Reverse(AllCarWaypoints);
 
         AllOncoming = FindObjectsOfType(typeof(OncomingWPID)) as OncomingWPID[];
-        System.Array.Reverse((System.Array)AllOncoming);
+        System.Array.Reverse(AllOncoming);
 
         ImportantCars = FindObjectsOfType(typeof(CarMove)) as CarMove[];
         UsedIndexs = new int[ImportantCars.Length];

@@ -72,7 +72,7 @@ public class PreCalculate : ModBehaviour
             Destroy(id.gameObject);
         }
 
-        StartingRoom = Instantiate(TrackPieces[0], Vector3.zero, Quaternion.identity) as GameObject;
+        StartingRoom = Instantiate(TrackPieces[0], Vector3.zero, Quaternion.identity);
 
         testbutton = false;
 
