@@ -17,80 +17,80 @@ public class CrossRoadCars : ModBehaviour
     public float CarSpeed3;
     public float CarSpeed4;
 
-    private float TempSpeed1;
+    private float TempSpeed;
 
     // Update is called once per frame
     void Update()
     {
         if (CarsPos.Length > 0)
         {
-            foreach (Transform Cars in CarsPos)
+            foreach (Transform Car in CarsPos)
             {
                 RaycastHit hit;
 
                 // Any collider within 10 units ahead, not just cars, slows this group.
-                if (Physics.Raycast(new Vector3(Cars.position.x, Cars.position.y + 1f, Cars.position.z), Cars.forward, out hit, 10))
+                if (Physics.Raycast(new Vector3(Car.position.x, Car.position.y + 1f, Car.position.z), Car.forward, out hit, 10))
                 {
-                    TempSpeed1 = 1;
+                    TempSpeed = 1;
                 }
                 else
                 {
-                    TempSpeed1 = 10;
+                    TempSpeed = 10;
                 }
 
                 // CarSpeed is one value shared by the whole first group, so one blocked car slows
                 // every car in it.
-                CarSpeed = Mathf.MoveTowards(CarSpeed, TempSpeed1, Time.deltaTime * 50);
+                CarSpeed = Mathf.MoveTowards(CarSpeed, TempSpeed, Time.deltaTime * 50);
 
-                Vector3 NewPos = new Vector3(Cars.localPosition.x, Cars.localPosition.y, Cars.localPosition.z);
+                Vector3 NewPos = Car.localPosition;
                 NewPos.z -= Time.deltaTime * CarSpeed;
                 // Moving cars jump from below -55 to exactly 55, dropping the overshoot.
                 if (NewPos.z < -55)
                 {
                     NewPos.z = 55;
                 }
-                Cars.localPosition = NewPos;
+                Car.localPosition = NewPos;
             }
         }
         // The other three groups move at a fixed inspector speed and never brake.
         if (CarsPos2.Length > 0)
         {
-            foreach (Transform Cars2 in CarsPos2)
+            foreach (Transform Car in CarsPos2)
             {
-                Vector3 NewPos = new Vector3(Cars2.localPosition.x, Cars2.localPosition.y, Cars2.localPosition.z);
+                Vector3 NewPos = Car.localPosition;
                 NewPos.z -= Time.deltaTime * CarSpeed2;
                 if (NewPos.z < -55)
                 {
                     NewPos.z = 55;
                 }
-                Cars2.localPosition = NewPos;
+                Car.localPosition = NewPos;
             }
         }
         if (OpposingCarsPos.Length > 0)
         {
-            foreach (Transform OpC in OpposingCarsPos)
+            foreach (Transform OpposingCar in OpposingCarsPos)
             {
-                Vector3 NewPos2 = new Vector3(OpC.localPosition.x, OpC.localPosition.y, OpC.localPosition.z);
-                NewPos2.z += Time.deltaTime * CarSpeed3;
+                Vector3 NewPos = OpposingCar.localPosition;
+                NewPos.z += Time.deltaTime * CarSpeed3;
                 // Opposing groups move toward +z and wrap the other way.
-                if (NewPos2.z > 55)
+                if (NewPos.z > 55)
                 {
-                    NewPos2.z = -55;
+                    NewPos.z = -55;
                 }
-                OpC.localPosition = NewPos2;
+                OpposingCar.localPosition = NewPos;
             }
         }
         if (OpposingCarsPos2.Length > 0)
         {
-            foreach (Transform OpC2 in OpposingCarsPos2)
+            foreach (Transform OpposingCar in OpposingCarsPos2)
             {
-                Vector3 NewPos2 = new Vector3(OpC2.localPosition.x, OpC2.localPosition.y, OpC2.localPosition.z);
-                NewPos2.z += Time.deltaTime * CarSpeed4;
-                if (NewPos2.z > 55)
+                Vector3 NewPos = OpposingCar.localPosition;
+                NewPos.z += Time.deltaTime * CarSpeed4;
+                if (NewPos.z > 55)
                 {
-                    NewPos2.z = -55;
+                    NewPos.z = -55;
                 }
-                OpC2.localPosition = NewPos2;
+                OpposingCar.localPosition = NewPos;
             }
         }
     }
