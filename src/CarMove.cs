@@ -229,7 +229,7 @@ public class CarMove : ModBehaviour
 
             // Reaching the end snaps back to waypoint 0; the wrap above then resets the index on
             // the next frame.
-            if (WaypointsIndex == Waypoints.Length) //Go back to the first waypoint after reaching End Point
+            if (WaypointsIndex == Waypoints.Length)
             {
                 NewPos = Waypoints[0].localPosition;
                 NewRot = Waypoints[0].localRotation;

@@ -152,7 +152,7 @@ public class PreCalculate : ModBehaviour
                 {
                     GeneratedSeed = true;
                     // Drops the trailing space so splitting gives no empty last entry.
-                    Seed = Seed.Substring(0, Seed.Length - 1); // remove the last space
+                    Seed = Seed.Substring(0, Seed.Length - 1);
                 }
                 if (!GeneratedSeed)
                 {
