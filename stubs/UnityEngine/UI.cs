@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI and UnityEngine.SceneManagement, with the members the mod calls.
+// Stand-in for Unity's UnityEngine.UI, with the members the mod calls.
 namespace UnityEngine.UI
 {
     public class Text : MonoBehaviour
@@ -9,13 +9,5 @@ namespace UnityEngine.UI
     public class InputField : MonoBehaviour
     {
         public string text = "";
-    }
-}
-
-namespace UnityEngine.SceneManagement
-{
-    // The mod names this namespace and calls nothing in it.
-    public static class SceneManager
-    {
     }
 }
