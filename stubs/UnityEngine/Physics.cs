@@ -33,9 +33,15 @@ namespace UnityEngine
             return near <= far && near > 0 ? near : float.PositiveInfinity;
         }
 
-        // A ray parallel to the slab divides by zero: the infinities keep it inside or put it out.
         static void Slab(float from, float along, float half, ref float near, ref float far)
         {
+            // A ray parallel to the slab is in it for its whole length, or misses the box; one on
+            // the slab's face would divide zero by zero.
+            if (along == 0)
+            {
+                far = Math.Abs(from) > half ? float.NegativeInfinity : far;
+                return;
+            }
             float a = (-half - from) / along, b = (half - from) / along;
             near = Math.Max(near, Math.Min(a, b));
             far = Math.Min(far, Math.Max(a, b));
